@@ -72,11 +72,11 @@ namespace LANRITOR.PluginManagement.Monitoring.AddInSEP
         {
             if (string.Compare(monitorType, "SEPMonitor", true) == 0)
             {
-                return (IPollingMonitor)new SEPPollingMonitor(monitoredObjectGuid);
+                return new SEPPollingMonitor(monitoredObjectGuid);
             }
             else if (string.Compare(monitorType, "SEPMMonitor", true) == 0)
             {
-                return (IPollingMonitor)new SEPMPollingMonitor(monitoredObjectGuid);
+                return new SEPMPollingMonitor(monitoredObjectGuid);
             }
             else
             {
@@ -99,9 +99,9 @@ namespace LANRITOR.PluginManagement.Monitoring.AddInSEP
         /// These names must match the strings compared in CreatePollingMonitor. Adding one here
         /// without a matching branch there makes CreatePollingMonitor return null for it.
         /// </summary>
-        public System.Collections.Generic.List<string> GetSupportedMonitorTypes()
+        public List<string> GetSupportedMonitorTypes()
         {
-            System.Collections.Generic.List<string> supportedMonitorTypes = new System.Collections.Generic.List<string>();
+            List<string> supportedMonitorTypes = new List<string>();
             supportedMonitorTypes.Add("SEPMonitor");
             supportedMonitorTypes.Add("SEPMMonitor");
             return supportedMonitorTypes;
