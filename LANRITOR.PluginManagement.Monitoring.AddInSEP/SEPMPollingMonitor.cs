@@ -55,7 +55,7 @@ namespace LANRITOR.PluginManagement.Monitoring.AddInSEP
 			mea_den = new AddInView.ManagedElementAttribute();
 			mea_den.ManagedElementGuid = mpSEPM.ManagedElementGuid;
 			mea_den.ManagedElementAttributeTypeGuid = ManagedElementSymantecEndpointProtectionManager.DeviceGuid;
-			mea_den.Name = "DeviceGuid";
+			mea_den.Name = ManagedElementSymantecEndpointProtectionManager.DeviceGuid_AN;
 			mea_den.Value = this.DeviceGuid;
 			mea_den.DateCreated = DateTime.UtcNow;
 			mea_den.DateModified = DateTime.UtcNow;
@@ -64,7 +64,7 @@ namespace LANRITOR.PluginManagement.Monitoring.AddInSEP
 
 			#region Get common ME SEPM data (WMI)
 			// The service name is fixed, so the formatted query string is constant.
-			rValSepmServiceStatus = wmiProvider.ExecuteWmiQuery(this.DeviceGuid, string.Format("Select State from Win32_Service where Name = '{0}'", "semsrv"));
+			rValSepmServiceStatus = wmiProvider.ExecuteWmiQuery(this.DeviceGuid, string.Format("Select State from Win32_Service where Name = '{0}'", ManagedElementSymantecEndpointProtectionManager.ServiceName));
 			// The element is added only when the query returns a row. With no row, updatedMEs
 			// stays empty and the sync below receives an empty list for this device.
 			if (rValSepmServiceStatus.DataSetData.Tables.Count > 0 && rValSepmServiceStatus.DataSetData.Tables[0].Rows.Count > 0)
@@ -73,7 +73,7 @@ namespace LANRITOR.PluginManagement.Monitoring.AddInSEP
 				mea_sep_ss = new AddInView.ManagedElementAttribute();
 				mea_sep_ss.ManagedElementGuid = mpSEPM.ManagedElementGuid;
 				mea_sep_ss.ManagedElementAttributeTypeGuid = ManagedElementSymantecEndpointProtectionManager.ServerStatus_ATG;
-				mea_sep_ss.Name = "ServerStatus";
+				mea_sep_ss.Name = ManagedElementSymantecEndpointProtectionManager.ServerStatus_AN;
 				// A State that is not a reference null becomes its string form. A DBNull cell
 				// passes this check and is stored as an empty string by its ToString.
 				mea_sep_ss.Value = rValSepmServiceStatus.DataSetData.Tables[0].Rows[0]["State"] != null ? rValSepmServiceStatus.DataSetData.Tables[0].Rows[0]["State"].ToString() : string.Empty;

@@ -67,7 +67,7 @@ namespace LANRITOR.PluginManagement.Monitoring.AddInSEP
 			mea_den = new AddInView.ManagedElementAttribute();
 			mea_den.ManagedElementGuid = mpSEP.ManagedElementGuid;
 			mea_den.ManagedElementAttributeTypeGuid = ManagedElementSymantecEndpointProtectionClient.DeviceGuid;
-			mea_den.Name = "DeviceGuid";
+			mea_den.Name = ManagedElementSymantecEndpointProtectionClient.DeviceGuid_AN;
 			mea_den.Value = this.DeviceGuid;
 			mea_den.DateCreated = DateTime.UtcNow;
 			mea_den.DateModified = DateTime.UtcNow;
@@ -77,7 +77,7 @@ namespace LANRITOR.PluginManagement.Monitoring.AddInSEP
 			mea_date = new AddInView.ManagedElementAttribute();
 			mea_date.ManagedElementGuid = mpSEP.ManagedElementGuid;
 			mea_date.ManagedElementAttributeTypeGuid = ManagedElementSymantecEndpointProtectionClient.DataLastCollected_ATG;
-			mea_date.Name = "DataLastCollected";
+			mea_date.Name = ManagedElementSymantecEndpointProtectionClient.DataLastCollected_AN;
 			mea_date.Value = DateTime.UtcNow;
 			mea_date.DateCreated = DateTime.UtcNow;
 			mea_date.DateModified = DateTime.UtcNow;
@@ -87,7 +87,7 @@ namespace LANRITOR.PluginManagement.Monitoring.AddInSEP
 			mea_oks = new AddInView.ManagedElementAttribute();
 			mea_oks.ManagedElementGuid = mpSEP.ManagedElementGuid;
 			mea_oks.ManagedElementAttributeTypeGuid = ManagedElementSymantecEndpointProtectionClient.PublicOpstateKeyPresent_ATG;
-			mea_oks.Name = "PublicOpstateKeyPresent";
+			mea_oks.Name = ManagedElementSymantecEndpointProtectionClient.PublicOpstateKeyPresent_AN;
 			// Stored as 1 or 0 to match the int column declared for this attribute type.
 			mea_oks.Value = isPublicOpStateKeyExist ? 1 : 0;
 			mea_oks.DateCreated = DateTime.UtcNow;
@@ -117,7 +117,7 @@ namespace LANRITOR.PluginManagement.Monitoring.AddInSEP
 					mea_inf = new AddInView.ManagedElementAttribute();
 					mea_inf.ManagedElementGuid = mpSEP.ManagedElementGuid;
 					mea_inf.ManagedElementAttributeTypeGuid = ManagedElementSymantecEndpointProtectionClient.Infected_ATG;
-					mea_inf.Name = "Infected";
+					mea_inf.Name = ManagedElementSymantecEndpointProtectionClient.Infected_AN;
 					// uint.MaxValue is taken as "no value read" and stored as an empty string. Any
 					// other DWORD, including 0, is stored as its decimal text, e.g. 2 becomes "2".
 					mea_inf.Value = rValInfected != uint.MaxValue ? rValInfected.ToString() : string.Empty;
@@ -129,7 +129,7 @@ namespace LANRITOR.PluginManagement.Monitoring.AddInSEP
 					mea_cdh = new AddInView.ManagedElementAttribute();
 					mea_cdh.ManagedElementGuid = mpSEP.ManagedElementGuid;
 					mea_cdh.ManagedElementAttributeTypeGuid = ManagedElementSymantecEndpointProtectionClient.ContentDownloadHealth_ATG;
-					mea_cdh.Name = "ContentDownloadHealth";
+					mea_cdh.Name = ManagedElementSymantecEndpointProtectionClient.ContentDownloadHealth_AN;
 					mea_cdh.Value = rValContentDownloadHealth != uint.MaxValue ? rValContentDownloadHealth.ToString() : string.Empty;
 					mea_cdh.DateCreated = DateTime.UtcNow;
 					mea_cdh.DateModified = DateTime.UtcNow;
@@ -139,7 +139,7 @@ namespace LANRITOR.PluginManagement.Monitoring.AddInSEP
 					mea_avs = new AddInView.ManagedElementAttribute();
 					mea_avs.ManagedElementGuid = mpSEP.ManagedElementGuid;
 					mea_avs.ManagedElementAttributeTypeGuid = ManagedElementSymantecEndpointProtectionClient.AVRunningStatus_ATG;
-					mea_avs.Name = "AVRunningStatus";
+					mea_avs.Name = ManagedElementSymantecEndpointProtectionClient.AVRunningStatus_AN;
 					mea_avs.Value = rValAvRunningStatus != uint.MaxValue ? rValAvRunningStatus.ToString() : string.Empty;
 					mea_avs.DateCreated = DateTime.UtcNow;
 					mea_avs.DateModified = DateTime.UtcNow;
@@ -149,7 +149,7 @@ namespace LANRITOR.PluginManagement.Monitoring.AddInSEP
 					mea_as = new AddInView.ManagedElementAttribute();
 					mea_as.ManagedElementGuid = mpSEP.ManagedElementGuid;
 					mea_as.ManagedElementAttributeTypeGuid = ManagedElementSymantecEndpointProtectionClient.ASRunningStatus_ATG;
-					mea_as.Name = "ASRunningStatus";
+					mea_as.Name = ManagedElementSymantecEndpointProtectionClient.ASRunningStatus_AN;
 					mea_as.Value = rValAsRunningStatus != uint.MaxValue ? rValAsRunningStatus.ToString() : string.Empty;
 					mea_as.DateCreated = DateTime.UtcNow;
 					mea_as.DateModified = DateTime.UtcNow;
@@ -159,7 +159,7 @@ namespace LANRITOR.PluginManagement.Monitoring.AddInSEP
 					mea_fs = new AddInView.ManagedElementAttribute();
 					mea_fs.ManagedElementGuid = mpSEP.ManagedElementGuid;
 					mea_fs.ManagedElementAttributeTypeGuid = ManagedElementSymantecEndpointProtectionClient.FWRunningStatus_ATG;
-					mea_fs.Name = "FWRunningStatus";
+					mea_fs.Name = ManagedElementSymantecEndpointProtectionClient.FWRunningStatus_AN;
 					mea_fs.Value = rValFwRunningStatus != uint.MaxValue ? rValFwRunningStatus.ToString() : string.Empty;
 					mea_fs.DateCreated = DateTime.UtcNow;
 					mea_fs.DateModified = DateTime.UtcNow;
@@ -169,7 +169,7 @@ namespace LANRITOR.PluginManagement.Monitoring.AddInSEP
 					mea_lsip = new AddInView.ManagedElementAttribute();
 					mea_lsip.ManagedElementGuid = mpSEP.ManagedElementGuid;
 					mea_lsip.ManagedElementAttributeTypeGuid = ManagedElementSymantecEndpointProtectionClient.LastServerIP_ATG;
-					mea_lsip.Name = "LastServerIP";
+					mea_lsip.Name = ManagedElementSymantecEndpointProtectionClient.LastServerIP_AN;
 					// A null string read is normalised to an empty string, so the attribute value
 					// is never null.
 					mea_lsip.Value = !string.IsNullOrEmpty(rValLastServerIP) ? rValLastServerIP : string.Empty;
@@ -181,7 +181,7 @@ namespace LANRITOR.PluginManagement.Monitoring.AddInSEP
 					mea_cvn = new AddInView.ManagedElementAttribute();
 					mea_cvn.ManagedElementGuid = mpSEP.ManagedElementGuid;
 					mea_cvn.ManagedElementAttributeTypeGuid = ManagedElementSymantecEndpointProtectionClient.ClientVersionNumber_ATG;
-					mea_cvn.Name = "ClientVersionNumber";
+					mea_cvn.Name = ManagedElementSymantecEndpointProtectionClient.ClientVersionNumber_AN;
 					mea_cvn.Value = !string.IsNullOrEmpty(rValClientVersion) ? rValClientVersion : string.Empty;
 					mea_cvn.DateCreated = DateTime.UtcNow;
 					mea_cvn.DateModified = DateTime.UtcNow;
