@@ -25,7 +25,7 @@ namespace LANRITOR.PluginManagement.Monitoring.AddInSEP
             set { _context = value; }
         }
 
-        #region IAddIn3 Members
+        #region IMonitoringAddIn Members
         public void Initialize(IApplicationContext context)
         {
             // Store the context before the type inserts below, since those calls go through the

@@ -26,7 +26,7 @@ namespace LANRITOR.PluginManagement.Monitoring.AddInSEP
     
 		public void Poll()
 		{
-			#region Data for all digital signs dealer
+			#region Poll device
 			// Same reachability and WMI guard as the client monitor. When it fails, nothing is
 			// synced.
 			if (!(MonitoringAddInSEP.Context.IsDeviceUp(DeviceGuid)

@@ -32,7 +32,7 @@ namespace LANRITOR.PluginManagement.Monitoring.AddInSEP
     	/// </summary>
     	public void Poll()
 		{
-			#region Data for all digital signs dealer
+			#region Poll device
 			if (!(MonitoringAddInSEP.Context.IsDeviceUp(DeviceGuid)
 					 && MonitoringAddInSEP.Context.IsWmiEnabled(DeviceGuid)
 					 && MonitoringAddInSEP.Context.CheckWmi(DeviceGuid)))
